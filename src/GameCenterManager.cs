@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour yet.
+/// </summary>
+public class GameCenterManager : MonoBehaviour
+{
+	
+}

@@ -1,0 +1,25 @@
+using System.Collections;
+using UnityEngine;
+
+public class ReallySimpleParticleSpawner : MonoBehaviour
+{
+	public string poolName;
+	public ParticleSystem prefab;
+	public float spawnInterval = 1f;
+
+	private void Start()
+	{
+		StartCoroutine(ParticleSpawner());
+	}
+
+	private IEnumerator ParticleSpawner()
+	{
+		// Spawns one pooled copy at this transform every spawnInterval seconds until this
+		// GameObject is deactivated or destroyed.
+		while (true)
+		{
+			PoolManager.Pools[poolName].Spawn(prefab, base.transform.position, base.transform.rotation);
+			yield return new WaitForSeconds(spawnInterval);
+		}
+	}
+}
