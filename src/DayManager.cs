@@ -2,6 +2,11 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
+/// Values of DayManager.stateDay: 0 is day and 11 the change back to day.
+/// </summary>
+public enum StateIndex_Day { Bright = 0, Last = 11 }
+
+/// <summary>
 /// Runs the day/night cycle and the season rotation during play, fading background colours and star
 /// alpha across each transition.
 /// </summary>

@@ -1,6 +1,8 @@
 using UnityEngine;
 using PathologicalGames;
 
+public enum StarColorType { Yellow = 0 }
+
 public class FallingStar : MonoBehaviour
 {
 	private Transform trans = null;

@@ -3,7 +3,7 @@ using UnityEngine;
 public enum PlayerState
 {
 	JumpUp,
-	Fall, 
+	FallDown, 
 	Die,
 	Caching,
 	Num

@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum InputType { Null, Jump, Attack, Slding }
+
 public class TouchInfo
 {
 	public Vector2 touchPosition = new Vector2();

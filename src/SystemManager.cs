@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum SystemState { MainMenu, Ready, Play, PlayEnd, Pause }
+
 /// <summary>
 /// 전체 시스템 관리
 /// </summary>
