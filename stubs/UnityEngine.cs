@@ -127,8 +127,12 @@ namespace UnityEngine
 					mb.started = true;
 					Call(mb, "Start", null);
 				}
-			Dispatch(live, "FixedUpdate");
-			Triggers();
+			// As in Unity, physics steps only while time runs.
+			if (Time.timeScale > 0f)
+			{
+				Dispatch(live, "FixedUpdate");
+				Triggers();
+			}
 			Dispatch(live, "Update");
 			foreach (Invocation inv in invokes.ToArray())
 				if (inv.frame < Time.frameCount && Time.time >= inv.due && invokes.Remove(inv))
