@@ -219,7 +219,8 @@ namespace UnityEngine
 
 	public class Object
 	{
-		public string name;
+		string objectName;
+		public virtual string name { get { return objectName; } set { objectName = value; } }
 
 		public static void DontDestroyOnLoad(Object target) { }
 
@@ -387,6 +388,7 @@ namespace UnityEngine
 	{
 		internal int id;
 		public GameObject gameObject { get; internal set; }
+		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public Transform transform => gameObject.transform;
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public Collider collider => gameObject.GetComponent<Collider>();
