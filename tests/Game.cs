@@ -70,6 +70,19 @@ public sealed class Game : IDisposable
 		return spawned;
 	}
 
+	/// <summary>Keeps the character flying and its timer full for that long.</summary>
+	public void Hover(float seconds)
+	{
+		for (float t = 0; t < seconds; t += 0.25f)
+		{
+			JumpPlayer.st.playerState = PlayerState.JumpUp;
+			JumpPlayer.st.vecMove.y = 1.5f;
+			JumpPlayer.st.timerPlay = 60f;
+			Do("wait 0.25");
+		}
+		Assert.Equal(SystemState.Play, State);
+	}
+
 	public static T Field<T>(object target, string name) =>
 		(T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
 

@@ -229,28 +229,15 @@ public class JobTests
 		g.Play();
 		int season = DayManager.st.stateSeason;
 		SystemManager.st.timerPlay = 30.5f;
-		Hover(g, 4.5f);
+		g.Hover(4.5f);
 		Assert.Equal(10, DayManager.st.stateDay);
 		Assert.Equal(0.74f, DayManager.st.spriteBgMain.color.b, 3);
 		Assert.True(DayManager.st.GoBgStars.All(s => s.activeSelf));
 		SystemManager.st.timerPlay += 31f;
-		Hover(g, 9f);
+		g.Hover(9f);
 		Assert.Equal(0, DayManager.st.stateDay);
 		Assert.Equal((season + 1) % 4, DayManager.st.stateSeason);
 		Assert.Same(SoundManager.st.ClipsSurrounding[(season + 1) % 4], SoundManager.st.Surrounding.clip);
-	}
-
-	/// <summary>Keeps the character flying and its timer full for that long.</summary>
-	static void Hover(Game g, float seconds)
-	{
-		for (float t = 0; t < seconds; t += 0.25f)
-		{
-			JumpPlayer.st.playerState = PlayerState.JumpUp;
-			JumpPlayer.st.vecMove.y = 1.5f;
-			JumpPlayer.st.timerPlay = 60f;
-			g.Do("wait 0.25");
-		}
-		Assert.Equal(SystemState.Play, g.State);
 	}
 
 	[Fact]
