@@ -11,7 +11,6 @@ public static class Program
 	{
 		Scene scene = Scene.Load(args.Length > 0 ? args[0] : "prefs.txt");
 		UnityEngine.Random.seed = Environment.TickCount;
-		Console.WriteLine(Status(scene));
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
