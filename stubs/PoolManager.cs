@@ -26,9 +26,6 @@ public class SpawnPool : MonoBehaviour
 		PoolManager.Pools[poolName] = this;
 	}
 
-	/// <summary>The copies now out of the pool.</summary>
-	public IEnumerable<Transform> Spawned => items.Where(i => i.spawned).Select(i => i.instance);
-
 	public Transform Spawn(Transform prefab)
 	{
 		return Spawn(prefab, Vector3.zero, Quaternion.identity);

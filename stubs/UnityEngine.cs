@@ -293,8 +293,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public Transform transform { get; }
 
-		public GameObject(string name) : this(name, true) { }
-
 		/// <summary>A scene object; the host builds the scene with these before the load.</summary>
 		public GameObject(string name, bool active)
 		{
@@ -542,9 +540,6 @@ namespace UnityEngine
 			value?.children.Add(this);
 		}
 
-		public int childCount => children.Count;
-		public Transform GetChild(int index) { return children[index]; }
-
 		public void Translate(Vector3 translation) { position += translation; }
 		public void Translate(Vector3 translation, Space relativeTo) { position += translation; }
 		public void Rotate(Vector3 axis, float angle) { localEulerAngles += axis * angle; }
@@ -690,7 +685,6 @@ namespace UnityEngine
 
 		/// <summary>A key pressed for the coming frame.</summary>
 		public static void PressKey(KeyCode key) { down.Add(key); }
-		public static void HoldKey(KeyCode key, bool pressed) { if (pressed) held.Add(key); else held.Remove(key); }
 
 		internal static void EndFrame() { down.Clear(); touches = new Touch[0]; }
 		internal static void Reset() { down.Clear(); held.Clear(); acceleration = Vector3.zero; touches = new Touch[0]; }
@@ -742,7 +736,6 @@ namespace UnityEngine
 		public static string GetString(string key) { return values.TryGetValue(key, out string v) ? v : string.Empty; }
 		public static void SetInt(string key, int value) { values[key] = value.ToString(CultureInfo.InvariantCulture); }
 		public static void SetString(string key, string value) { values[key] = value; }
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
 	}
 
 	/// <summary>Returns the placeholder the host registered under a path.</summary>
@@ -777,17 +770,14 @@ namespace UnityEngine
 	/// <summary>There is no network here: a request is done at once with its error set.</summary>
 	public class WWW
 	{
-		public readonly string url;
 		public readonly string error;
 		public Texture2D texture => null;
-		public bool isDone => true;
-		public WWW(string url) { this.url = url; error = "no network: " + url; }
+		public WWW(string url) { error = "no network: " + url; }
 	}
 
 	public static class Mathf
 	{
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int i) { return Math.Abs(i); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Math.Clamp(t, 0f, 1f); }
 	}
@@ -819,7 +809,6 @@ namespace UnityEngine
 	{
 		public float x, y, z;
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) : this(x, y, 0f) { }
 		public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
 		public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this * (1f / m) : zero; } }

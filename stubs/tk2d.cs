@@ -97,8 +97,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	bool playing;
 
 	public tk2dBaseSprite Sprite => GetComponent<tk2dBaseSprite>();
-	public bool Playing => playing;
-	public string CurrentClipName => clip?.name;
 
 	public void Play() { if (clip != null) PlayFrom(clip.name, 0f); }
 	public void Play(string name) { PlayFrom(name, 0f); }

@@ -83,6 +83,9 @@ public sealed class Game : IDisposable
 		Assert.Equal(SystemState.Play, State);
 	}
 
+	/// <summary>The scene's active scripts of that type.</summary>
+	public static T[] Find<T>() where T : UnityEngine.Object => (T[])UnityEngine.Object.FindSceneObjectsOfType(typeof(T));
+
 	public static T Field<T>(object target, string name) =>
 		(T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
 
