@@ -95,6 +95,16 @@ public class Scene
 		return box;
 	}
 
+	/// <summary>An animated object with a trigger box and a tag, as the game's hazards and pickups are.</summary>
+	static GameObject Animated(string name, string tag, string clip, float width, float height)
+	{
+		GameObject go = Obj(name, null);
+		go.tag = tag;
+		Anim(go, clip);
+		Box(go, width, height);
+		return go;
+	}
+
 	static AudioClip Clip(string name) { return new AudioClip(name, ClipLength); }
 	static AudioClip[] Clips(string name, int count) { return Enumerable.Range(0, count).Select(i => Clip(name + i)).ToArray(); }
 
@@ -291,19 +301,13 @@ public class Scene
 		// Prefabs
 		GameObject StarPrefab(int type)
 		{
-			GameObject go = Obj("Star" + type, null);
-			go.tag = "Star";
-			Anim(go, "Star" + type);
-			Box(go, 0.16f, 0.16f);
+			GameObject go = Animated("Star" + type, "Star", "Star" + type, 0.16f, 0.16f);
 			go.AddComponent<StarNew0>();
 			return go;
 		}
 		Transform cloudPrefab;
 		{
-			GameObject go = Obj("Cloud", null);
-			go.tag = "EnemyAttackCloud";
-			Anim(go, "Cloud_Idle");
-			Box(go, 0.5f, 0.3f);
+			GameObject go = Animated("Cloud", "EnemyAttackCloud", "Cloud_Idle", 0.5f, 0.3f);
 			var cloud = go.AddComponent<EnemyCloud>();
 			cloud.spriteThunder = Sprite("Thunder", go.transform, "Thunder");
 			cloud.TransSign = Sprite("Sign", go.transform, "Sign").transform;
@@ -313,10 +317,7 @@ public class Scene
 		}
 		Transform birdPrefab;
 		{
-			GameObject go = Obj("Bird", null);
-			go.tag = "EnemyAttack";
-			Anim(go, "Enemy0_Idle");
-			Box(go, 0.3f, 0.2f);
+			GameObject go = Animated("Bird", "EnemyAttack", "Enemy0_Idle", 0.3f, 0.2f);
 			var bird = go.AddComponent<EnemyNew>();
 			bird.TransSign = Sprite("Sign", go.transform, "Sign").transform;
 			bird.audSrcWing = Audio(go, "Wing");
@@ -326,10 +327,7 @@ public class Scene
 		}
 		Transform ChasingPrefab(string name, int type)
 		{
-			GameObject go = Obj(name, null);
-			go.tag = "EnemyAttackChasing";
-			Anim(go, name + "_Fall");
-			Box(go, 0.15f, 0.15f);
+			GameObject go = Animated(name, "EnemyAttackChasing", name + "_Fall", 0.15f, 0.15f);
 			var meteor = go.AddComponent<Meteor>();
 			meteor.TypeIndex = type;
 			meteor.animWhite = Anim(Obj("White", go.transform), name + "_Fall");
@@ -473,21 +471,19 @@ public class Scene
 			menuButtons.Add(Button(social[i], UIRootMainMenu.transform, systemObject, social[i + 1], -0.8f + 0.4f * (i / 2), -1.5f).collider);
 		uiManager.ColsButton = menuButtons.ToArray();
 
-		// Result panels
-		ScoreBoard = Obj("ScoreBoard", ui, 0f, 0f, false);
-		uiManager.ScoreBoard = ScoreBoard;
-		uiManager.scriptCN_ScoreBoard = Counter("ScoreCounter", ScoreBoard.transform);
-		uiManager.scriptDT_ScoreBoard = TimeDisplay("ScoreTime", ScoreBoard.transform, 0f, -0.3f);
-		uiManager.animFlyBodyScoreBoard = Anim(Obj("FlyBody", ScoreBoard.transform), "Fly0");
-		uiManager.animFlyWingScoreBoard = Anim(Obj("FlyWing", ScoreBoard.transform), "Fly");
-		Button("result", ScoreBoard.transform, uiManager.gameObject, "ForceStopCountingScore", 0f, 0.2f);
-
+		// Result panels, beside the menu root: UIManager shows and hides them itself.
+		void ResultPanel(GameObject root, out CountNumber counter, out DisplayTime time, out tk2dSpriteAnimator body, out tk2dSpriteAnimator wing)
+		{
+			counter = Counter("ScoreCounter", root.transform);
+			time = TimeDisplay("ScoreTime", root.transform, 0f, -0.3f);
+			body = Anim(Obj("FlyBody", root.transform), "Fly0");
+			wing = Anim(Obj("FlyWing", root.transform), "Fly");
+			Button("result", root.transform, uiManager.gameObject, "ForceStopCountingScore", 0f, 0.2f);
+		}
+		uiManager.ScoreBoard = ScoreBoard = Obj("ScoreBoard", ui, 0f, 0f, false);
+		ResultPanel(ScoreBoard, out uiManager.scriptCN_ScoreBoard, out uiManager.scriptDT_ScoreBoard, out uiManager.animFlyBodyScoreBoard, out uiManager.animFlyWingScoreBoard);
 		LeaderboardRoot = Obj("LeaderboardRoot", ui);
-		uiManager.scriptCN_Leaderboard = Counter("ScoreCounter", LeaderboardRoot.transform);
-		uiManager.scriptDT_Leaderboard = TimeDisplay("ScoreTime", LeaderboardRoot.transform, 0f, -0.3f);
-		uiManager.animFlyBodyLeaderboard = Anim(Obj("FlyBody", LeaderboardRoot.transform), "Fly0");
-		uiManager.animFlyWingLeaderboard = Anim(Obj("FlyWing", LeaderboardRoot.transform), "Fly");
-		Button("result", LeaderboardRoot.transform, uiManager.gameObject, "ForceStopCountingScore", 0f, 0.2f);
+		ResultPanel(LeaderboardRoot, out uiManager.scriptCN_Leaderboard, out uiManager.scriptDT_Leaderboard, out uiManager.animFlyBodyLeaderboard, out uiManager.animFlyWingLeaderboard);
 		GameObject leaderboardObject = Obj("LeaderboardManager", null);
 		leaderboardObject.tag = "LeaderboardManager";
 		var leaderboard = leaderboardObject.AddComponent<LeaderboardManager>();
