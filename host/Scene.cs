@@ -267,7 +267,7 @@ public class Scene
 		player.Prefab_SoundHeart = SoundPrefab("SoundHeart", 1);
 		player.Prefab_SoundMiddleStar = SoundPrefab("SoundMiddleStar", 1);
 
-		// The camera's scripts come after the player's: CameraICanFly.Start reads JumpPlayer.upperLimit.
+		// The camera's scripts come after the player's: the camera's Start reads JumpPlayer.upperLimit.
 		mainCamera.AddComponent<CameraICanFly>();
 		mainCamera.AddComponent<CameraActionHit>();
 

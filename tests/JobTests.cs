@@ -152,6 +152,9 @@ public class JobTests
 	public void CoinPack_UnpaidFails_PaidByTheTestAddsCoinsAndIsConsumed()
 	{
 		using var g = new Game();
+		GoogleIAB.RegisterSkuForTest(g.Scene.Skus[2], "$4.99");
+		IABManager.st.QueryInventory();
+		Assert.Equal("$4.99", g.Scene.Packs[2].TmPrice.text);
 		g.Do("tap shop", "wait 1", "tap coins", "wait 1", "tap pack 0");
 		Assert.Single(g.Calls("native: displayDialog(4)"));
 		Assert.Equal(0, SystemManager.st.totalStarNum);
