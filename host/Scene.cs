@@ -208,10 +208,8 @@ public class Scene
 		system.goLandObjects = new[] { land };
 		system.animHole = Anim(Obj("Hole", scroll, 0f, 0.3f), "Hole_Idle");
 
-		var pool = Obj("Pool", null).AddComponent<SpawnPool>();
-		pool.poolName = "Pool";
-		Obj("Sound", null).AddComponent<SpawnPool>().poolName = "Sound";
-		Obj("UI", null).AddComponent<SpawnPool>().poolName = "UI";
+		foreach (string poolName in new[] { "Pool", "Sound", "UI" })
+			Obj(poolName, null).AddComponent<SpawnPool>().poolName = poolName;
 
 		// Placeholder resources: animation libraries and effect materials for each real item.
 		for (int i = 0; i < ItemsPerCategory; i++)
@@ -462,8 +460,7 @@ public class Scene
 		tk2dUIItem shop = Button("shop", UIRootMainMenu.transform, systemObject, "OpenShop", 0.7f, -1.2f);
 		system.scriptTSU_ShopButton = shop.gameObject.AddComponent<TransScaleUpDown>();
 		tk2dUIItem mute = Button("mute", UIRootMainMenu.transform, systemObject, "SetFunctionMuteOnOffMainMenu", -0.7f, -1.2f);
-		mute.gameObject.AddComponent<tk2dUIToggleButton>();
-		sound.muteButtonMain = mute.GetComponent<tk2dUIToggleButton>();
+		sound.muteButtonMain = mute.gameObject.AddComponent<tk2dUIToggleButton>();
 		menuButtons.Add(shop.collider);
 		menuButtons.Add(mute.collider);
 		string[] social = { "leaderboard", "ShowLeaderboard", "achievements", "ShowAchievement", "gplus", "OpenGooglePlusPage", "facebook", "OpenFacebookPage", "share", "ShareGooglePlus" };

@@ -174,19 +174,24 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls a message by name; an exception is kept and printed, and the frame goes on.</summary>
-		internal static bool Call(object target, string name, object arg)
+		internal static void Call(object target, string name, object arg)
 		{
 			MethodInfo m = Find(target.GetType(), name);
-			if (m == null) return false;
+			if (m == null) return;
 			try
 			{
-				m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg });
+				Invoke(m, target, arg);
 			}
 			catch (TargetInvocationException e)
 			{
 				Report(e.InnerException);
 			}
-			return true;
+		}
+
+		/// <summary>Invokes a message method, passing the argument only when it takes one.</summary>
+		internal static object Invoke(MethodInfo m, object target, object arg)
+		{
+			return m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg });
 		}
 
 		internal static void Report(Exception e)
@@ -211,8 +216,8 @@ namespace UnityEngine
 			contacts = now;
 			foreach ((BoxCollider a, BoxCollider b) in enter)
 			{
-				foreach (MonoBehaviour mb in a.gameObject.components.OfType<MonoBehaviour>().ToArray()) Call(mb, "OnTriggerEnter", b);
-				foreach (MonoBehaviour mb in b.gameObject.components.OfType<MonoBehaviour>().ToArray()) Call(mb, "OnTriggerEnter", a);
+				a.gameObject.SendMessage("OnTriggerEnter", b, SendMessageOptions.DontRequireReceiver);
+				b.gameObject.SendMessage("OnTriggerEnter", a, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 	}
@@ -240,13 +245,13 @@ namespace UnityEngine
 		{
 			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<object, object>();
-			GameObject copy = CopyTree(source, null, map);
+			CopyTree(source, null, map);
 			foreach (KeyValuePair<object, object> pair in map.ToArray())
 				if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
 			return map[original] as Object;
 		}
 
-		static GameObject CopyTree(GameObject source, Transform parent, Dictionary<object, object> map)
+		static void CopyTree(GameObject source, Transform parent, Dictionary<object, object> map)
 		{
 			var go = new GameObject(source.name, source.activeSelf) { tag = source.tag };
 			map[source] = go;
@@ -258,7 +263,6 @@ namespace UnityEngine
 			foreach (Component c in source.components)
 				if (!(c is Transform)) map[c] = go.Attach((Component)Activator.CreateInstance(c.GetType()));
 			foreach (Transform child in source.transform.children) CopyTree(child.gameObject, go.transform, map);
-			return go;
 		}
 
 		static void CopyFields(Component from, Component to, Dictionary<object, object> map)
@@ -468,8 +472,7 @@ namespace UnityEngine
 		{
 			MethodInfo m = Engine.Find(GetType(), methodName);
 			if (m == null) return null;
-			object routine = m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-			return Begin((IEnumerator)routine, methodName);
+			return Begin((IEnumerator)Engine.Invoke(m, this, value), methodName);
 		}
 
 		Coroutine Begin(IEnumerator routine, string name)
