@@ -73,6 +73,7 @@ public class CameraActionHit : MonoBehaviour {
 
 	public void SetQuakeOn1(float _duration)
 	{
+		if (isQuaking) trans.Translate(-lastQuakeVector);
 		isQuaking = true;
 		timer = _duration;
 		duration = _duration;
@@ -83,6 +84,7 @@ public class CameraActionHit : MonoBehaviour {
 	
 	public void SetQuakeOn1(float _intensity, float _duration)
 	{
+		if (isQuaking) trans.Translate(-lastQuakeVector);
 		isQuaking = true;
 		intensity = _intensity;
 		timer = _duration;

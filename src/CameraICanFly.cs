@@ -158,7 +158,7 @@ public class CameraICanFly : MonoBehaviour {
 				}else if(stateIndex == 16){
 					// Pulls the camera up to heartLimitPos if it was lowered by something else,
 					// never past it.
-					if(trans.position.y > heartLimitPos){
+					if(trans.position.y < heartLimitPos){
 						sjTempDist = Time.deltaTime * 1.0f;
 						if(trans.position.y + sjTempDist > heartLimitPos){
 							sjTempDist = heartLimitPos - trans.position.y;

@@ -13,6 +13,7 @@ public class Enemy : MonoBehaviour
 	public AudioSource audSrcWing = null;
 	public AudioSource audSrcWarning = null;
 	public int TypeIndex = 0;
+	private int typeIndexBase = 0;
 	
 	private Vector3 vecMove = Vector3.zero;
 	private Vector3 vecTemp = Vector3.zero;
@@ -29,6 +30,7 @@ public class Enemy : MonoBehaviour
 		trans = transform;
 		anim = GetComponent<tk2dSpriteAnimator>();
 		col = collider;
+		typeIndexBase = TypeIndex;
 		
 		spriteHalfHeight = anim.Sprite.GetBounds().extents.y;
 		// The sprite's edge stays on screen: the limit is the half screen width minus the sprite's
@@ -40,6 +42,7 @@ public class Enemy : MonoBehaviour
 	public void OnSpawned()
 	{
 		bMovingH = false;
+		TypeIndex = typeIndexBase;
 		// direction is always +1 or -1. Update multiplies velocity by it and flips its sign at the
 		// limits.
 		direction = Random.value < 0.5f ? 1 : -1;
@@ -140,8 +143,8 @@ public class Enemy : MonoBehaviour
 				}
 				else
 				{
-					// Outside winter, index 2 is rewritten to 0. This changes both the clip played
-					// and which achievement CollideWithPlayer counts.
+					// Outside winter, index 2 is rewritten to 0 until the next spawn. This changes both
+					// the clip played and which achievement CollideWithPlayer counts.
 					if (TypeIndex == 2)
 					{
 						TypeIndex = 0;

@@ -60,7 +60,7 @@ public class FadeInOutSprite : MonoBehaviour
 				}
 				else
 				{
-					isFromLoadingScene = true;
+					isFromLoadingScene = false;
 				}
 			}
 		}
@@ -89,6 +89,7 @@ public class FadeInOutSprite : MonoBehaviour
 	{
 		gameObject.active = true;
 		fadeOutSpeed = 2f;
+		isFromLoadingScene = true;
 		stateIndex = 2;
 		colorTemp = sprite.color;
 		colorTemp.a = 1f;

@@ -82,6 +82,7 @@ public class FallingStar : MonoBehaviour
 		stateIndexMTG = 1;
 		// Parented to the camera so it travels with the view while heading to the gauge.
 		trans.parent = SystemManager.st.transMainCam;
+		vecMove = (GaugeBoost.st.transform.position - trans.position).normalized * vecMove.magnitude;
 	}
 
 	void Update()
@@ -95,6 +96,7 @@ public class FallingStar : MonoBehaviour
 		if (stateIndexMTG == 1)
 		{
 			trans.Translate(Time.deltaTime * vecMove, Space.World);
+			vecTemp = GaugeBoost.st.transform.position - trans.position;
 			if (Vector3.Angle(vecMove, vecTemp) > 90)
 			{
 				stateIndexMTG = 0;

@@ -353,7 +353,7 @@ public class InputManager : MonoBehaviour
 					}
 				}
 
-				if( touch.phase == TouchPhase.Ended )
+				if( touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled )
 				{
 					if( touchInfoArray[touch.fingerId].inputType == InputType.Jump )
 						jumpPressed = false;

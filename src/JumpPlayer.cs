@@ -985,14 +985,14 @@ public class JumpPlayer : MonoBehaviour {
 		
 		
 		/// <summary>
-		/// Enemy hits are ignored during invincibility and for 1 s after a previous hit.
+		/// Enemy hits are ignored during invincibility, for 1 s after a boost and for 1 s after a previous hit.
 		/// </summary>
 		void OnTriggerEnter(Collider other){
 			if (playerState == PlayerState.Die) return;
 			
 			if (other.tag == "EnemyAttack"){
 				// 날라가고 있는 상황은 충돌 무시
-				if (isWithGirl) return;
+				if (isWithGirl || isAfterBoostInvincible) return;
 				if (timerInvincible > 0) return;
 				if (timerEnemyDelay > 0) return;
 				
@@ -1008,7 +1008,7 @@ public class JumpPlayer : MonoBehaviour {
 				SoundManager.st.AttackedBird.Play();
 				
 			}else if (other.tag == "EnemyAttackChasing"){
-				if (isWithGirl) return;
+				if (isWithGirl || isAfterBoostInvincible) return;
 				if (timerInvincible > 0) return;
 				if (timerEnemyDelay > 0) return;
 				
@@ -1024,7 +1024,7 @@ public class JumpPlayer : MonoBehaviour {
 				SoundManager.st.AttackedBird.Play();
 
 			}else if (other.tag == "EnemyAttackCloud"){
-				if (isWithGirl) return;
+				if (isWithGirl || isAfterBoostInvincible) return;
 				if (timerInvincible > 0) return;
 				if (timerEnemyDelay > 0) return;
 				

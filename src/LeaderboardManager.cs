@@ -205,6 +205,9 @@ public class LeaderboardManager : MonoBehaviour
 		{
 			dictPhoto[playerScoreData.id] = www.texture;
 			RendererPlayerPicture.material.mainTexture = dictPhoto[playerScoreData.id];
+			for( int i = 0; i < cellNum; i++ )
+				if( scriptCells[i].go.activeSelf && scriptCells[i].id == playerScoreData.id )
+					scriptCells[i].SetPicture( dictPhoto[playerScoreData.id] );
 		}
 		else
 			dictPhoto[playerScoreData.id] = DefaultPhoto;
@@ -283,6 +286,8 @@ public class LeaderboardManager : MonoBehaviour
 		if( www.error == null )
 		{
 			dictPhoto[tempId] = www.texture;
+			if( tempId == playerScoreData.id )
+				RendererPlayerPicture.material.mainTexture = dictPhoto[tempId];
 
 			for( int i = 0; i < cellNum; i++ )
 			{

@@ -174,6 +174,7 @@ public class Meteor : MonoBehaviour {
 			return;
 
 		isDead= true;
+		vecHit= JumpPlayer.st.vecMove;
 		col.enabled= false;
 	}
 

@@ -151,16 +151,14 @@ public class Star : MonoBehaviour {
 			return;
 		}
 
-		trans.Translate (Time.deltaTime * vecMove, Space.World);
+		trans.Translate (Time.deltaTime * Vector3.up * vecMove.y, Space.World);
 
 		if (trans.position.y < -SystemManager.winHalfHeight - 0.2f) {
 			DespawnThis ( );
 		}
 
 		if (bMovingH) {
-			// vecMove is added again scaled by direction, so this also adds direction times the
-			// vertical speed to y, not only x.
-			trans.Translate (Time.deltaTime * vecMove * direction, Space.World);
+			trans.Translate (Time.deltaTime * Vector3.right * vecMove.x * direction, Space.World);
 
 			if (direction == 1f) {
 				if (trans.position.x >= rightLimit) {

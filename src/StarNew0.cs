@@ -224,7 +224,7 @@ public class StarNew0 : MonoBehaviour {
 	IEnumerator CoMoveH ( ) {
 		while (true) {
 			yield return null;
-			trans.Translate (Time.deltaTime * vecMove * direction, Space.World);
+			trans.Translate (Time.deltaTime * new Vector3 (vecMove.x * direction, vecMove.y, 0f), Space.World);
 
 			if (trans.position.x > rightLimit && direction == 1f) {
 				vecTemp= trans.position;

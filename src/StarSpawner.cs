@@ -106,6 +106,7 @@ public class StarSpawner : MonoBehaviour {
 				}
 					
 				yield return new WaitForSeconds(nextEnemySpawnTime);
+				if (SystemManager.st.systemState != SystemState.Play) continue;
 				// 하늘에서 내려오는 장애물의 방향 정하기 위해 부는 바람!
 				SystemManager.st.SetValanceMinMax();
 				

@@ -32,6 +32,7 @@ public class TransScaleUpDown : MonoBehaviour {
 	
 	public void StartEffect () {
 		trans.localScale = Vector3.one;
+		StopCoroutine("CoUpdate");
 		StartCoroutine("CoUpdate");
 	}
 	public void StopEffect()

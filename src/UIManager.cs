@@ -251,9 +251,8 @@ public class UIManager : MonoBehaviour
     {
         SetMainMenuState(0);
 
-        // Stops whichever counter PlayEndToMainMenu started; the choice skips the iOS check made
-        // there.
-        if (!SystemManager.st.IsSocialLoggedIn())
+        // Stops whichever counter PlayEndToMainMenu started, with the same choice made there.
+        if (!SystemManager.st.IsSocialLoggedIn() || Application.platform == RuntimePlatform.IPhonePlayer)
             scriptCN_ScoreBoard.ForceStopCounting();
         else
             scriptCN_Leaderboard.ForceStopCounting();

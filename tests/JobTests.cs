@@ -34,6 +34,11 @@ public class JobTests
 		Assert.InRange(JumpPlayer.st.timerPlay, 56f, 58f);
 		Assert.InRange(JumpPlayer.st.transform.position.x, -1f, 1f);
 		Assert.True(SystemManager.st.transScrollObject.position.y < -1f);
+		Transform star = PoolManager.Pools["Pool"].Spawn(StarSpawner.st.Prefab_Star[0], new Vector3(0f, 3f, 0f), Quaternion.identity);
+		star.GetComponent<StarNew0>().SetUp(0, -0.5f, 1f, 0);
+		star.GetComponent<StarNew0>().SetMoving(-0.9f, 0.9f, -1f, 0.3f);
+		g.Do("wait 0.5");
+		Assert.True(star.position.y < 3f && star.position.x < 0f);
 		g.Do("tilt 0");
 		g.WaitForEnd();
 		Assert.Equal(PlayerState.Die, JumpPlayer.st.playerState);
@@ -44,12 +49,14 @@ public class JobTests
 	{
 		using var g = new Game();
 		g.Play();
-		float before = JumpPlayer.st.timerPlay;
+		float before = JumpPlayer.st.timerPlay, cameraX = Camera.main.transform.position.x;
 		g.SpawnOnPlayer(StarSpawner.st.Prefab_Enemy);
 		g.Do("wait 0.1");
 		Assert.True(JumpPlayer.st.spriteWhiteBody.renderer.enabled);
+		CameraActionHit.st.SetQuakeOn1(0.3f);
 		g.Do("wait 0.9");
 		Assert.InRange(before - JumpPlayer.st.timerPlay, 5.4f, 7.7f);
+		Assert.Equal(cameraX, Camera.main.transform.position.x, 4);
 		before = JumpPlayer.st.timerPlay;
 		g.SpawnOnPlayer(LineSpawner.st.Prefab_Line);
 		g.Do("wait 1.5");
