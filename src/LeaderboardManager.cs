@@ -205,9 +205,8 @@ public class LeaderboardManager : MonoBehaviour
 		{
 			dictPhoto[playerScoreData.id] = www.texture;
 			RendererPlayerPicture.material.mainTexture = dictPhoto[playerScoreData.id];
-			for( int i = 0; i < cellNum; i++ )
-				if( scriptCells[i].go.activeSelf && scriptCells[i].id == playerScoreData.id )
-					scriptCells[i].SetPicture( dictPhoto[playerScoreData.id] );
+			DeaciveAllCell();
+			UpdateLeaderboardCell();
 		}
 		else
 			dictPhoto[playerScoreData.id] = DefaultPhoto;
