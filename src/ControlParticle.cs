@@ -21,7 +21,7 @@ public class ControlParticle : MonoBehaviour
 		// Returns itself to the "Pool" pool once the system has finished.
 		if (ps.isStopped)
 		{
-			PoolManager.Pools["Pool"].Despawn(base.transform);
+			PoolManager.Pools["Pool"].Despawn(transform);
 		}
 	}
 }

@@ -21,17 +21,16 @@ public class GaugeBoost : MonoBehaviour
 	private void Awake()
 	{
 		st = this;
-		trans = base.transform;
+		trans = transform;
 		clippedSprite = GetComponent<tk2dClippedSprite>();
-		Vector3 size = clippedSprite.GetBounds().size;
-		gaugeWidth = size.x;
+		gaugeWidth = clippedSprite.GetBounds().size.x;
 	}
 
 	public void Init()
 	{
 		vec2Temp.Set(0f, 1f);
 		clippedSprite.clipTopRight = vec2Temp;
-		vecTemp = base.transform.position;
+		vecTemp = transform.position;
 		vecTemp.z = 0.01f;
 	}
 

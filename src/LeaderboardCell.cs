@@ -16,8 +16,8 @@ public class LeaderboardCell : MonoBehaviour
 
 	private void Awake()
 	{
-		trans = base.transform;
-		go = base.gameObject;
+		trans = transform;
+		go = gameObject;
 	}
 
 	/// <summary>

@@ -18,7 +18,7 @@ public class ReallySimpleParticleSpawner : MonoBehaviour
 		// GameObject is deactivated or destroyed.
 		while (true)
 		{
-			PoolManager.Pools[poolName].Spawn(prefab, base.transform.position, base.transform.rotation);
+			PoolManager.Pools[poolName].Spawn(prefab, transform.position, transform.rotation);
 			yield return new WaitForSeconds(spawnInterval);
 		}
 	}

@@ -15,7 +15,7 @@ public class ShopScrollArea_ICanFly : MonoBehaviour
 		scrollArea.VisibleAreaLength = scrollArea.transform.localPosition.y + SystemManager.winHeight - 0.3125f;
 		Vector3 localPosition = TransBottomMask.localPosition;
 		// Places the bottom mask at the end of the visible area, so the two stay aligned.
-		localPosition.y = 0f - scrollArea.VisibleAreaLength;
+		localPosition.y = -scrollArea.VisibleAreaLength;
 		TransBottomMask.localPosition = localPosition;
 	}
 }

@@ -18,7 +18,7 @@ public class UIResolutionSettingPortrait : MonoBehaviour
 
 	private void Awake()
 	{
-		trans = base.transform;
+		trans = transform;
 		SetAnchorPos();
 	}
 
@@ -32,7 +32,7 @@ public class UIResolutionSettingPortrait : MonoBehaviour
 		{
 			// OffsetY is divided by halfWidth (320). For example, OffsetY 64 lifts the anchor 0.2
 			// above -winHalfHeight.
-			vecTemp.Set(trans.localPosition.x, (0f - SystemManager.winHalfHeight) + OffsetY / halfWidth, trans.localPosition.z);
+			vecTemp.Set(trans.localPosition.x, -SystemManager.winHalfHeight + OffsetY / halfWidth, trans.localPosition.z);
 			trans.localPosition = vecTemp;
 		}
 		else if (anchorV == AnchorV.Middle)
