@@ -74,7 +74,7 @@ public class BgLayerVerticalMoveSeason : MonoBehaviour
 		// Sprites 0-1 show the current season and 2-3 the next; the two pairs swap roles after
 		// each completed fade.
 		curDisplaySpriteStartIndex = 0;
-		nextDisplaySpriteStartIndex = 2;
+		nextDisplaySpriteStartIndex = SPRITE_DISPLAY_NUM;
 
 		startPosY = firstStartPosY;
 		vecTemp = trans.localPosition;
@@ -211,8 +211,8 @@ public class BgLayerVerticalMoveSeason : MonoBehaviour
 				
 				// Indices alternate between 0 and 2, so cur and next always point at opposite
 				// pairs.
-				curDisplaySpriteStartIndex = (curDisplaySpriteStartIndex + 2) % 4;
-				nextDisplaySpriteStartIndex = (nextDisplaySpriteStartIndex + 2) % 4;
+				curDisplaySpriteStartIndex = (curDisplaySpriteStartIndex + SPRITE_DISPLAY_NUM) % 4;
+				nextDisplaySpriteStartIndex = (nextDisplaySpriteStartIndex + SPRITE_DISPLAY_NUM) % 4;
 				
 				DayManager.st.CompleteChangeSeason();
 

@@ -35,15 +35,15 @@ public class FloatingsSpawner : MonoBehaviour {
 	public void SetUpSeason (int seasonIndex) {
 		if( seasonIndex == 0 )
 		{
-			emitTerm = 0.2f;
+			emitTerm = emitTerm0;
 		}
 		else if( seasonIndex == 2 )
 		{
-			emitTerm = 0.1f;
+			emitTerm = emitTerm2;
 		}
 		else if( seasonIndex == 3 )
 		{
-			emitTerm = 0.05f;
+			emitTerm = emitTerm3;
 		}
 	}
 	IEnumerator CoUpdate () {

@@ -78,7 +78,7 @@ public class JG_BGLayerVerticalMove : MonoBehaviour
 
 						// Same +2 step either way; the thresholds sit 4.8 apart like the wrap
 						// distance.
-						SpriteIndex = (SpriteIndex + 6) % 4;
+						SpriteIndex = (SpriteIndex + 6) % SPRITESET_NUM;
 				
 						sprite.SetSprite(spriteIds[SpriteIndex]);
 					}
@@ -89,7 +89,7 @@ public class JG_BGLayerVerticalMove : MonoBehaviour
 						startPosY -= 4.8f;
 						
 
-						SpriteIndex = (SpriteIndex + 2) % 4;
+						SpriteIndex = (SpriteIndex + 2) % SPRITESET_NUM;
 
 						sprite.SetSprite(spriteIds[SpriteIndex]);
 					}

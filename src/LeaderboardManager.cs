@@ -59,7 +59,7 @@ public class LeaderboardManager : MonoBehaviour
 		scoreDatas = new ScoreData[SCORE_LIST_NUM];
 		dictPhoto = new Dictionary<string, Texture2D>();
 
-		scrollArea.VisibleAreaLength = CELL_HEIGHT * 5;
+		scrollArea.VisibleAreaLength = CELL_HEIGHT * VISIBLE_CELL_NUM;
 		curMaxPosContentRoot = scrollArea.ContentLength - scrollArea.VisibleAreaLength;
 	}
 

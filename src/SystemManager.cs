@@ -904,12 +904,12 @@ public class SystemManager : MonoBehaviour
     public void SetUpAnimResources()
     {
         // Unused assets are unloaded only when the player or heart animations were swapped.
-        bool isChanged = JumpPlayer.st.SetUpAnimResources();
+        bool isPlayerChanged = JumpPlayer.st.SetUpAnimResources();
 
         UIManager.st.SetUpAnimResources();
 
-        bool isChanged3 = HeartSpawner.st.SetUpAnimResource();
-        if (isChanged || isChanged3)
+        bool isHeartChanged = HeartSpawner.st.SetUpAnimResource();
+        if (isPlayerChanged || isHeartChanged)
             Resources.UnloadUnusedAssets();
     }
 
